@@ -1,0 +1,10 @@
+namespace RALVAVEX.GRSalas.BC
+{
+    public class EnumReport
+    {
+        public enum Report
+        {
+            ReservaToExcel
+        }
+    }
+}

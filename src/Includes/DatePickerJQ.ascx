@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="Includes_DatePickerJQ" %>
+<asp:TextBox ID="txtFecha" runat="server" placeholder="dd/mm/aaaa" />
