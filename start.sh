@@ -5,7 +5,7 @@ cd "$(dirname "$0")"
 PAQUETES="mono-devel libmono-system-data-linq4.0-cil libmono-system-web-extensions4.0-cil mono-fastcgi-server4 nginx-light postgresql"
 dpkg -s $PAQUETES >/dev/null 2>&1 || { apt-get update -q; DEBIAN_FRONTEND=noninteractive apt-get install -y -q $PAQUETES; }
 dotnet build -nologo -v q stubs -o stubs/bin
-mkdir -p src/Bin && cp stubs/bin/stubs.dll src/Bin/
+mkdir -p src/Bin && cp stubs/bin/stubs.dll stubs/bin/paises.txt src/Bin/
 
 service postgresql start
 if ! su postgres -c "psql -tAc \"SELECT 1 FROM pg_roles WHERE rolname = 'salas'\"" | grep -q 1; then

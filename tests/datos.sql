@@ -1,0 +1,15 @@
+TRUNCATE TIME_ZONE, EDIFICIO, SALA, TIPO_RECURSO, RESERVA, RESERVA_REPETICION, RESERVA_REPETICION_CONVOCATORIA_ASISTENTE,
+  RESERVA_REPETICION_TIPO_RECURSO;
+INSERT INTO TIME_ZONE VALUES (1, 'Europe/Madrid');
+INSERT INTO EDIFICIO VALUES (1, 1, 1, 'Sede', 'Calle Mayor 1'), (2, 1, 99, 'Anexo', NULL), (3, 1, 4, 'Nave', NULL);
+INSERT INTO SALA VALUES (1, 1, 'Azul', 'Planta 1', 2, 'r@x.es', true, false, 10, 'Pizarra <grande>'),
+  (2, 2, 'Roja', NULL, 1, NULL, false, true, 4, NULL), (3, 3, 'Verde', NULL, 1, NULL, false, false, 6, NULL);
+INSERT INTO TIPO_RECURSO VALUES (1, 'Proyector'), (2, 'Café');
+INSERT INTO RESERVA VALUES (1, 'Comité', E'Línea 1\r\nLínea 2', 'Ana', 'a@x.es', 'Luis', 'l@x.es', 'ana', 'luis',
+  '2026-02-01 10:30', '2026-02-03 08:00', 3),
+  (2, 'Visita', NULL, NULL, NULL, NULL, NULL, 'ana', NULL, NULL, NULL, 1),
+  (3, 'Curso', NULL, NULL, NULL, NULL, NULL, 'ana', NULL, NULL, NULL, NULL);
+INSERT INTO RESERVA_REPETICION VALUES (1, 1, 1, '2026-03-01', '09:00', '10:30'), (1, 2, 1, '2026-03-08', '09:00', '10:30'),
+  (1, 3, 1, '2026-03-15', '09:00', '10:30'), (2, 1, 2, '2026-03-10', '12:00', '13:00'), (3, 1, 3, '2026-04-01', '16:00', '18:00');
+INSERT INTO RESERVA_REPETICION_CONVOCATORIA_ASISTENTE VALUES (1, 1, 'Ana'), (1, 1, 'Eva');
+INSERT INTO RESERVA_REPETICION_TIPO_RECURSO VALUES (1, 1, 1), (1, 1, 2);
