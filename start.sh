@@ -14,6 +14,8 @@ if ! su postgres -c "psql -tAc \"SELECT 1 FROM pg_roles WHERE rolname = 'salas'\
 fi
 
 pkill -f fastcgi-mono-server4 || true
+# The old server's socket can outlive its process for a moment: wait until port 9000 is free.
+for i in $(seq 30); do (: <>/dev/tcp/127.0.0.1/9000) 2>/dev/null || break; sleep 1; done
 rm -rf /tmp/*-temp-aspnet-0
 MONO_PATH=$PWD/stubs/bin nohup fastcgi-mono-server4 /applications=/:$PWD/src /socket=tcp:127.0.0.1:9000 >/tmp/salas-fastcgi.log 2>&1 &
 cat >/tmp/salas-nginx.conf <<CONF
